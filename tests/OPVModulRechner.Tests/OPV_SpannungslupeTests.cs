@@ -1,4 +1,7 @@
-using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using WpfApplication1;
 using Xunit;
 
@@ -101,6 +104,22 @@ namespace OPVModulRechner.Tests
             opv.calc();
 
             Assert.True(double.IsNaN(opv.UAmaxIst));
+        }
+
+        // jede Bindung in MainWindow.xaml muss eine setzbare Eigenschaft treffen, und jede Eingabe gebunden sein
+        [Fact]
+        public void FensterBindungenTreffenEingaben()
+        {
+            string xaml = File.ReadAllText(Path.Combine(Verzeichnis(), "../../src/OPVModulRechner/MainWindow.xaml"));
+            var bindungen = Regex.Matches(xaml, @"\{Binding (\w+)\}").Select(m => m.Groups[1].Value).OrderBy(n => n);
+            var eingaben = typeof(OPV_Spannungslupe).GetProperties().Where(p => p.SetMethod != null && p.SetMethod.IsPublic).Select(p => p.Name).OrderBy(n => n);
+
+            Assert.Equal(eingaben, bindungen);
+        }
+
+        private static string Verzeichnis([CallerFilePath] string datei = "")
+        {
+            return Path.GetDirectoryName(datei);
         }
     }
 }
