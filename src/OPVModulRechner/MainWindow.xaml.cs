@@ -197,6 +197,8 @@ namespace WpfApplication1
                 r3 = double.MaxValue;
 
             double ue = opv1.UEMax * rs2 / (rs1 + rs2);
+            if (opv1.Strommessung)//siehe Arbeitsblatt OPV Hduensorferstärkung 2 f1 = iT_p_max*RspT_2
+                ue = opv1.IEMax * rs2;
             double i = 1.0 + r2 / r1 + r2 / r3;
             double u_A = ue * i - opv1.UV * r2 / r3;
 
