@@ -179,11 +179,8 @@ namespace WpfApplication1
             return sb.ToString();
         }
 
-        private double calcminmax(StringBuilder sb, double rs1In, double rs2In, double r1, double r2, double r3, double u)
+        private double calcminmax(StringBuilder sb, double rs1, double rs2, double r1, double r2, double r3, double u)
         {
-            double rs2 = rs2In;
-            double rs1 = rs1In;
-
             if (double.IsInfinity(rs1))
                 rs1 = double.MaxValue;
             if (double.IsInfinity(rs2))
