@@ -95,9 +95,9 @@ namespace WpfApplication1
             sb.AppendFormat("alfa (Offset) = {0};\nbeta(Verstärkung) = {1}\n", opv1.alfa.ToString("F8"), opv1.beta.ToString("F8"));
             sb.AppendFormat("UA min = {0} V;  \nUA max = {1} V\n", opv1.UAminIst.ToString("F5"), opv1.UAmaxIst.ToString("F5"));
 
-            double TKelvin = opv1.TDrift * 10; //Temperaturdrift bei DeltaT = 10K in ppm
-            double rs1 = opv1.rspt1 + opv1.rspt1 * TKelvin / 1000000;
-            double rs2 = opv1.rspt2 + opv1.rspt2 * TKelvin / 1000000;
+            double DriftPpm = opv1.TDrift * 10; //Temperaturdrift bei DeltaT = 10K in ppm
+            double rs1 = opv1.rspt1 + opv1.rspt1 * DriftPpm / 1000000;
+            double rs2 = opv1.rspt2 + opv1.rspt2 * DriftPpm / 1000000;
 
 
 
@@ -111,11 +111,11 @@ namespace WpfApplication1
             double UE_max = opv1.UEMax * rs2 / (rs1 + rs2);
 
             if (opv1.Strommessung)//siehe Arbeitsblatt OPV Hduensorferstärkung 2 f1 = iT_p_max*RspT_2
-                UE_max = opv1.IEMax * opv1.rspt2 + opv1.IEMax * opv1.rspt2 * TKelvin / 1000000;
+                UE_max = opv1.IEMax * opv1.rspt2 + opv1.IEMax * opv1.rspt2 * DriftPpm / 1000000;
 
-            double R1 = opv1.r1e + opv1.r1e * TKelvin / 1000000;
-            double R2 = opv1.r2e + opv1.r2e * TKelvin / 1000000;
-            double R3 = opv1.r3e + opv1.r3e * TKelvin / 1000000;
+            double R1 = opv1.r1e + opv1.r1e * DriftPpm / 1000000;
+            double R2 = opv1.r2e + opv1.r2e * DriftPpm / 1000000;
+            double R3 = opv1.r3e + opv1.r3e * DriftPpm / 1000000;
 
             if (double.IsInfinity(R1))
                 R1 = double.MaxValue;
@@ -124,8 +124,8 @@ namespace WpfApplication1
             if (double.IsInfinity(R3))
                 R3 = double.MaxValue;
             
-            double i = 1.0 + R2 / R1 + R2 / R3;
-            double u_A = UE_max * i - opv1.UV * R2 / R3;
+            double beta = 1.0 + R2 / R1 + R2 / R3;
+            double u_A = UE_max * beta - opv1.UV * R2 / R3;
             double UAT = opv1.UAMax - u_A; //Temperatureinfluss von U_A
             sb.AppendFormat("\n max. T Einfluss bei DeltaT = 10K  {0} V\n" , UAT.ToString("F8"));
 
@@ -196,8 +196,8 @@ namespace WpfApplication1
             double ue = opv1.UEMax * rs2 / (rs1 + rs2);
             if (opv1.Strommessung)//siehe Arbeitsblatt OPV Hduensorferstärkung 2 f1 = iT_p_max*RspT_2
                 ue = opv1.IEMax * rs2;
-            double i = 1.0 + r2 / r1 + r2 / r3;
-            double u_A = ue * i - opv1.UV * r2 / r3;
+            double beta = 1.0 + r2 / r1 + r2 / r3;
+            double u_A = ue * beta - opv1.UV * r2 / r3;
 
             return u_A;
 
